@@ -5,8 +5,6 @@ using System.IO;
 using ZalsaVel.Serialization;
 
 using ZalsaVel.Genealogy;
-using ZalsaVel.Genealogy.CD;
-using ZalsaVel.Genealogy.Analysis;
 using ZalsaVel.Genealogy.Properties;
 
 namespace ZalsaVel.Genealogy

@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using ZalsaVel.Utility;
 using ZalsaVel.Serialization;
 using ZalsaVel.Genealogy;
-using ZalsaVel.Genealogy.Analysis;
 using ZalsaVel.Genealogy.Properties;
 
 namespace ZalsaVel.Genealogy.Utility

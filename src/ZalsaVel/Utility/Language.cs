@@ -1,0 +1,11 @@
+namespace ZalsaVel.Utility
+{
+    /// <summary>
+    /// Languages the application's phrases can be shown in.
+    /// </summary>
+    public enum Language
+    {
+        Afrikaans,
+        English
+    }
+}
