@@ -39,5 +39,29 @@ namespace ZalsaVel.Genealogy.Tests
                 Assert.True(cmdStart.Enabled);
             }
         }
+
+        [Fact]
+        public void AllesWritesEverySectionWhenBeginIsClicked()
+        {
+            string folder = Family.NewFolder();
+            string file = Family.WriteFile(Family.Xml);
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                Find<TextBox>(form, "txtGFDBFile").Text = file;
+                Find<TextBox>(form, "txtCDPath").Text = folder;
+                Find<ComboBox>(form, "cboExportType").SelectedItem = "Alles";
+                Find<Button>(form, "cmdStart").PerformClick();
+                Assert.Equal("Done", Find<Label>(form, "lblProgress").Text);
+            }
+
+            Assert.Equal(9, Directory.GetFiles(Path.Combine(folder, "persone"), "*p.htm", SearchOption.AllDirectories).Length);
+            foreach (string page in new[] { "persone/1/2/123p.htm", "vanne/vannelys.htm", "vanne/(Onbekend).htm", "vanne/b.htm",
+                "gebplekke/gebpleklys.htm", "gebplekke/p.htm", "gebjare/gebjarelys.htm", "gebjare/1905.htm",
+                "mansname/mansname.htm", "mansname/j.htm", "vrouename/vrouename.htm", "vrouename/a.htm",
+                "dbstatistieke.htm", "dbstatistics.htm", "top25statistieke.htm", "top25statistics.htm",
+                "ouderdomverskilstatistieke.htm", "agedifferenceStatistics.htm" })
+                Assert.True(File.Exists(Path.Combine(folder, page)), page);
+        }
     }
 }
