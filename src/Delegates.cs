@@ -15,5 +15,8 @@ namespace ZalsaVel.Genealogy
     /// </summary>
     public delegate void LazyLoadMarriageParthersDelegate(int marriageId);
 
+    /// <summary>
+    /// Reports what the data store is reading, e.g. each person loaded.
+    /// </summary>
     public delegate void DebugInfoDelegate(string message);
 }

@@ -21,27 +21,23 @@ namespace ZalsaVel.Text
     }
 
     /// <summary>
-    /// Reads the StringValueAttribute of an enum value; a value without one gives null.
+    /// Reads the StringValueAttribute of an enum value.
     /// </summary>
     public static class StringValueAttributeUtil
     {
         public static string GetStringValue(Enum value)
         {
-            StringValueAttribute attribute = GetAttribute(value);
-            return attribute == null ? null : attribute.StringValue;
+            return GetAttribute(value).StringValue;
         }
 
         public static string GetStringExpandedValue(Enum value)
         {
-            StringValueAttribute attribute = GetAttribute(value);
-            return attribute == null ? null : attribute.StringExpandedValue;
+            return GetAttribute(value).StringExpandedValue;
         }
 
         private static StringValueAttribute GetAttribute(Enum value)
         {
             FieldInfo field = value.GetType().GetField(value.ToString());
-            if (field == null)
-                return null;
             return (StringValueAttribute)Attribute.GetCustomAttribute(field, typeof(StringValueAttribute));
         }
     }
