@@ -228,9 +228,9 @@ namespace ZalsaVel.Genealogy
                 {
                     if (nextLine == "{MarriageRows}")
                     {
-                        // Marriages are sorted by MarriageNo, with ties broken by the date string.
-                        // That tie-break compares text, not calendar order.
-                        foreach (Marriage mar in Globals.Marriages(person).OrderBy(m => m.MarriageNo).ThenBy(m => m.DateOfMarriageStr))
+                        // Marriages are sorted by MarriageNo, with ties broken by the date of
+                        // marriage in calendar order.
+                        foreach (Marriage mar in Globals.Marriages(person).OrderBy(m => m.MarriageNo).ThenBy(m => m.DateOfMarriage))
                         {
                             // The row template is re-read for each marriage because a StringReader
                             // can only be consumed once.
@@ -267,7 +267,7 @@ namespace ZalsaVel.Genealogy
                                         // collapsing.
                                         if (mar.DateOfDivorce.HasValue)
                                             ml.AppendLine(nl2.Replace("{MNote}", "geskei " + mar.DateOfDivorce.Year.ToString()));
-                                        else if (mar.Partner(person.Id).DateOfDeath.HasValue)
+                                        else if (mar.Partner(person.Id) != null && mar.Partner(person.Id).DateOfDeath.HasValue)
                                             ml.AppendLine(nl2.Replace("{MNote}", "sterf " + mar.Partner(person.Id).DateOfDeath.Year.ToString()));
                                         else
                                             ml.AppendLine(nl2.Replace("{MNote}", "&nbsp;"));
@@ -293,7 +293,7 @@ namespace ZalsaVel.Genealogy
 
         /// <summary>
         /// Renders the children table only when there are children. Rows are ordered by ChildNo,
-        /// with ties broken by the birth-date string.
+        /// with ties broken by the date of birth.
         /// </summary>
         private string ParseChildren(Person person)
         {
@@ -307,7 +307,7 @@ namespace ZalsaVel.Genealogy
                 {
                     if (nextLine == "{ChildrenRows}")
                     {
-                        foreach (Person child in Globals.Children(person).OrderBy(p => p.ChildNo).ThenBy(p => p.DateOfBirthStr))
+                        foreach (Person child in Globals.Children(person).OrderBy(p => p.ChildNo).ThenBy(p => p.DateOfBirth))
                         {
                             StringReader r2 = new StringReader(Properties.Resources.PersoonKinderLynTemplate);
                             string nl2 = r2.ReadLine();
@@ -337,19 +337,20 @@ namespace ZalsaVel.Genealogy
                                         string parentName = "";
                                         int parentId = 0;
                                         if (person.IsMale) { 
-                                            if (child.MotherId > 0) { 
+                                            if (child.MotherId > 0 && child.Mother != null) { 
                                                 parentId = child.MotherId;
                                                 parentName = child.Mother.ToString();
                                             }
                                         }
-                                        else if (child.FatherId > 0) {
+                                        else if (child.FatherId > 0 && child.Father != null) {
                                             parentId = child.FatherId;
                                             parentName = child.Father.ToString();
                                         }
 
-                                        // An empty name means the other parent id was 0 for this
-                                        // child. A fixed "Onbekend" cell replaces the whole
-                                        // template line, so none of its link tokens are emitted.
+                                        // An empty name means the other parent id was 0, or named
+                                        // no person, for this child. A fixed "Onbekend" cell
+                                        // replaces the whole template line, so none of its link
+                                        // tokens are emitted.
                                         if (parentName == "")
                                             cl.AppendLine("<TD>Onbekend</TD>");
                                         else
@@ -407,9 +408,9 @@ namespace ZalsaVel.Genealogy
                         // irrelevant to matching.
                         if (nextMainline.Contains("{vvvPersonID}"))
                         {
-                            // The && chain stops at the first missing id, so a deeper Father or
-                            // Mother is only dereferenced when the id one step up is above 0.
-                            if (person.FatherId > 0 && person.Father.FatherId > 0 && person.Father.Father.FatherId > 0)
+                            // The && chain stops at the first missing parent, so a deeper Father
+                            // or Mother is only dereferenced when the one a step up was found.
+                            if (person.Father != null && person.Father.Father != null && person.Father.Father.Father != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Father.Father.Father, "vvv"));
                             else
                             {
@@ -423,7 +424,7 @@ namespace ZalsaVel.Genealogy
                         }
                         else if (nextMainline.Contains("{vvPersonID}"))
                         {
-                            if (person.FatherId > 0 && person.Father.FatherId > 0)
+                            if (person.Father != null && person.Father.Father != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Father.Father, "vv"));
                             else
                             {
@@ -435,7 +436,7 @@ namespace ZalsaVel.Genealogy
                         }
                         else if (nextMainline.Contains("{vvmPersonID}"))
                         {
-                            if (person.FatherId > 0 && person.Father.FatherId > 0 && person.Father.Father.MotherId > 0)
+                            if (person.Father != null && person.Father.Father != null && person.Father.Father.Mother != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Father.Father.Mother, "vvm"));
                             else
                             {
@@ -447,7 +448,7 @@ namespace ZalsaVel.Genealogy
                         }
                         else if (nextMainline.Contains("{vPersonID}"))
                         {
-                            if (person.FatherId > 0)
+                            if (person.Father != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Father, "v"));
                             else
                             {
@@ -459,7 +460,7 @@ namespace ZalsaVel.Genealogy
                         }
                         else if (nextMainline.Contains("{vmvPersonID}"))
                         {
-                            if (person.FatherId > 0 && person.Father.MotherId > 0 && person.Father.Mother.FatherId > 0)
+                            if (person.Father != null && person.Father.Mother != null && person.Father.Mother.Father != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Father.Mother.Father, "vmv"));
                             else
                             {
@@ -471,7 +472,7 @@ namespace ZalsaVel.Genealogy
                         }
                         else if (nextMainline.Contains("{vmPersonID}"))
                         {
-                            if (person.FatherId > 0 && person.Father.MotherId > 0)
+                            if (person.Father != null && person.Father.Mother != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Father.Mother, "vm"));
                             else
                             {
@@ -483,7 +484,7 @@ namespace ZalsaVel.Genealogy
                         }
                         else if (nextMainline.Contains("{vmmPersonID}"))
                         {
-                            if (person.FatherId > 0 && person.Father.MotherId > 0 && person.Father.Mother.MotherId > 0)
+                            if (person.Father != null && person.Father.Mother != null && person.Father.Mother.Mother != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Father.Mother.Mother, "vmm"));
                             else
                             {
@@ -503,7 +504,7 @@ namespace ZalsaVel.Genealogy
                         }
                         else if (nextMainline.Contains("{mvvPersonID}"))
                         {
-                            if (person.MotherId > 0 && person.Mother.FatherId > 0 && person.Mother.Father.FatherId > 0)
+                            if (person.Mother != null && person.Mother.Father != null && person.Mother.Father.Father != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Mother.Father.Father, "mvv"));
                             else
                             {
@@ -515,7 +516,7 @@ namespace ZalsaVel.Genealogy
                         }
                         else if (nextMainline.Contains("{mvPersonID}"))
                         {
-                            if (person.MotherId > 0 && person.Mother.FatherId > 0)
+                            if (person.Mother != null && person.Mother.Father != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Mother.Father, "mv"));
                             else
                             {
@@ -527,7 +528,7 @@ namespace ZalsaVel.Genealogy
                         }
                         else if (nextMainline.Contains("{mvmPersonID}"))
                         {
-                            if (person.MotherId > 0 && person.Mother.FatherId > 0 && person.Mother.Father.MotherId > 0)
+                            if (person.Mother != null && person.Mother.Father != null && person.Mother.Father.Mother != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Mother.Father.Mother, "mvm"));
                             else
                             {
@@ -539,7 +540,7 @@ namespace ZalsaVel.Genealogy
                         }
                         else if (nextMainline.Contains("{mPersonID}"))
                         {
-                            if (person.MotherId > 0)
+                            if (person.Mother != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Mother, "m"));
                             else
                             {
@@ -551,7 +552,7 @@ namespace ZalsaVel.Genealogy
                         }
                         else if (nextMainline.Contains("{mmvPersonID}"))
                         {
-                            if (person.MotherId > 0 && person.Mother.MotherId > 0 && person.Mother.Mother.FatherId > 0)
+                            if (person.Mother != null && person.Mother.Mother != null && person.Mother.Mother.Father != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Mother.Mother.Father, "mmv"));
                             else
                             {
@@ -563,7 +564,7 @@ namespace ZalsaVel.Genealogy
                         }
                         else if (nextMainline.Contains("{mmPersonID}"))
                         {
-                            if (person.MotherId > 0 && person.Mother.MotherId > 0)
+                            if (person.Mother != null && person.Mother.Mother != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Mother.Mother, "mm"));
                             else
                             {
@@ -575,7 +576,7 @@ namespace ZalsaVel.Genealogy
                         }
                         else if (nextMainline.Contains("{mmmPersonID}"))
                         {
-                            if (person.MotherId > 0 && person.Mother.MotherId > 0 && person.Mother.Mother.MotherId > 0)
+                            if (person.Mother != null && person.Mother.Mother != null && person.Mother.Mother.Mother != null)
                                 ancs.Append(ParseAncestorsHelper(nextMainline, person.Mother.Mother.Mother, "mmm"));
                             else
                             {
@@ -1635,7 +1636,7 @@ namespace ZalsaVel.Genealogy
             StringBuilder fc = new StringBuilder();
             // Children are grouped by FatherId, so the count is the number of children that name
             // this father. Sons and daughters come from separate lookups.
-            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(f => f.FatherId > 0).GroupBy(f => f.FatherId).Select(g => new { FatherId = g.Key, Count = g.Count() }).OrderByDescending(oc => oc.Count).Take(25))
+            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(f => f.Father != null).GroupBy(f => f.FatherId).Select(g => new { FatherId = g.Key, Count = g.Count() }).OrderByDescending(oc => oc.Count).Take(25))
             {
                 Person father = Globals.GFDBDatabase.GetPersonById(v.FatherId);
                 // These links have no "../" because the statistics pages sit at the export root,
@@ -1655,7 +1656,7 @@ namespace ZalsaVel.Genealogy
             RaiseShowProgress("Top 25 mothers with most children");
 
             fc = new StringBuilder();
-            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(f => f.MotherId > 0).GroupBy(f => f.MotherId).Select(g => new { MotherId = g.Key, Count = g.Count() }).OrderByDescending(oc => oc.Count).Take(25))
+            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(f => f.Mother != null).GroupBy(f => f.MotherId).Select(g => new { MotherId = g.Key, Count = g.Count() }).OrderByDescending(oc => oc.Count).Take(25))
             {
                 Person mother = Globals.GFDBDatabase.GetPersonById(v.MotherId);
                 string d = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(mother.Id), GetIDMinorPart(mother.Id), mother.Id.ToString(), mother.ToFirstNameSurnameYOBAndYODHtml().Replace(" ", "&nbsp;"));
@@ -1695,7 +1696,7 @@ namespace ZalsaVel.Genealogy
             fc = new StringBuilder();
             // Every husband with at least one marriage is ranked, ordered by marriage count. The
             // table can include men married only once.
-            foreach (var v in Globals.GFDBDatabase.DataContainer.Marriages.GroupBy(m=>m.HusbandId).OrderByDescending(o=>o.Count()).Select(g=>new {HusbandId = g.Key, MarriageCount = g.Count()}).Take(25))
+            foreach (var v in Globals.GFDBDatabase.DataContainer.Marriages.Where(m => m.Husband != null).GroupBy(m=>m.HusbandId).OrderByDescending(o=>o.Count()).Select(g=>new {HusbandId = g.Key, MarriageCount = g.Count()}).Take(25))
             {
                 Person husband = Globals.GFDBDatabase.GetPersonById(v.HusbandId);
                 string d = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(husband.Id), GetIDMinorPart(husband.Id), husband.Id.ToString(), husband.ToFirstNameSurnameYOBAndYODHtml().Replace(" ", "&nbsp;"));
@@ -1712,7 +1713,7 @@ namespace ZalsaVel.Genealogy
             RaiseShowProgress("Top 25 women remarried");
 
             fc = new StringBuilder();
-            foreach (var v in Globals.GFDBDatabase.DataContainer.Marriages.GroupBy(m => m.WifeId).OrderByDescending(o => o.Count()).Select(g => new { WifeId = g.Key, MarriageCount = g.Count() }).Take(25))
+            foreach (var v in Globals.GFDBDatabase.DataContainer.Marriages.Where(m => m.Wife != null).GroupBy(m => m.WifeId).OrderByDescending(o => o.Count()).Select(g => new { WifeId = g.Key, MarriageCount = g.Count() }).Take(25))
             {
                 Person wife = Globals.GFDBDatabase.GetPersonById(v.WifeId);
                 string d = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(wife.Id), GetIDMinorPart(wife.Id), wife.Id.ToString(), wife.ToFirstNameSurnameYOBAndYODHtml().Replace(" ", "&nbsp;"));
@@ -1856,7 +1857,7 @@ namespace ZalsaVel.Genealogy
             StringBuilder mw = new StringBuilder();
             // The gap is the absolute difference in birth years, so it ranks the same whichever
             // spouse is older.
-            foreach (var v in Globals.GFDBDatabase.DataContainer.Marriages.Where(m => !m.Husband.DateOfBirth.IsEmpty() && !m.Wife.DateOfBirth.IsEmpty()).OrderByDescending(m => Math.Abs(m.Husband.DateOfBirth.Year - m.Wife.DateOfBirth.Year)).Select(m => new { HusbandId = m.HusbandId, Husband = m.Husband.ToFirstNameSurnameYOBAndYODHtml(), WifeId = m.WifeId, Wife = m.Wife.ToFirstNameSurnameYOBAndYODHtml(), Years = Math.Abs(m.Husband.DateOfBirth.Year - m.Wife.DateOfBirth.Year) }).Take(25))
+            foreach (var v in Globals.GFDBDatabase.DataContainer.Marriages.Where(m => m.Husband != null && m.Wife != null && !m.Husband.DateOfBirth.IsEmpty() && !m.Wife.DateOfBirth.IsEmpty()).OrderByDescending(m => Math.Abs(m.Husband.DateOfBirth.Year - m.Wife.DateOfBirth.Year)).Select(m => new { HusbandId = m.HusbandId, Husband = m.Husband.ToFirstNameSurnameYOBAndYODHtml(), WifeId = m.WifeId, Wife = m.Wife.ToFirstNameSurnameYOBAndYODHtml(), Years = Math.Abs(m.Husband.DateOfBirth.Year - m.Wife.DateOfBirth.Year) }).Take(25))
             {
                 string husband = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(v.HusbandId), GetIDMinorPart(v.HusbandId), v.HusbandId.ToString(), v.Husband.Replace(" ", "&nbsp;"));
                 string wife = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(v.WifeId), GetIDMinorPart(v.WifeId), v.WifeId.ToString(), v.Wife.Replace(" ", "&nbsp;"));
@@ -1877,7 +1878,7 @@ namespace ZalsaVel.Genealogy
             // included. The first such marriage in storage order is used for the year. The list is
             // sorted ascending, so a child born before that marriage year gives a negative gap and
             // ranks first.
-            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(p => !p.DateOfBirth.IsEmpty() && p.FatherId > 0 && p.MotherId > 0 && Globals.GFDBDatabase.DataContainer.Marriages.Exists(m => !m.DateOfMarriage.IsEmpty() && m.HusbandId == p.FatherId && m.WifeId == p.MotherId)).OrderBy(p => p.DateOfBirth.Year - Globals.GFDBDatabase.DataContainer.Marriages.First(m => !m.DateOfMarriage.IsEmpty() && m.HusbandId == p.FatherId && m.WifeId == p.MotherId).DateOfMarriage.Year).Select(p => new { FatherId = p.FatherId, Father = p.Father.ToFirstNameSurnameYOBAndYODHtml(), MotherId = p.MotherId, Mother = p.Mother.ToFirstNameSurnameYOBAndYODHtml(), YearOfMarriage = Globals.GFDBDatabase.DataContainer.Marriages.First(m => !m.DateOfMarriage.IsEmpty() && m.HusbandId == p.FatherId && m.WifeId == p.MotherId).DateOfMarriage.Year, ChildId = p.Id, Child = p.ToFirstNameSurnameYOB(), Years = p.DateOfBirth.Year - Globals.GFDBDatabase.DataContainer.Marriages.First(m => !m.DateOfMarriage.IsEmpty() && m.HusbandId == p.FatherId && m.WifeId == p.MotherId).DateOfMarriage.Year }).Take(25))
+            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(p => !p.DateOfBirth.IsEmpty() && p.Father != null && p.Mother != null && Globals.GFDBDatabase.DataContainer.Marriages.Exists(m => !m.DateOfMarriage.IsEmpty() && m.HusbandId == p.FatherId && m.WifeId == p.MotherId)).OrderBy(p => p.DateOfBirth.Year - Globals.GFDBDatabase.DataContainer.Marriages.First(m => !m.DateOfMarriage.IsEmpty() && m.HusbandId == p.FatherId && m.WifeId == p.MotherId).DateOfMarriage.Year).Select(p => new { FatherId = p.FatherId, Father = p.Father.ToFirstNameSurnameYOBAndYODHtml(), MotherId = p.MotherId, Mother = p.Mother.ToFirstNameSurnameYOBAndYODHtml(), YearOfMarriage = Globals.GFDBDatabase.DataContainer.Marriages.First(m => !m.DateOfMarriage.IsEmpty() && m.HusbandId == p.FatherId && m.WifeId == p.MotherId).DateOfMarriage.Year, ChildId = p.Id, Child = p.ToFirstNameSurnameYOB(), Years = p.DateOfBirth.Year - Globals.GFDBDatabase.DataContainer.Marriages.First(m => !m.DateOfMarriage.IsEmpty() && m.HusbandId == p.FatherId && m.WifeId == p.MotherId).DateOfMarriage.Year }).Take(25))
             {
                 string father = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(v.FatherId), GetIDMinorPart(v.FatherId), v.FatherId.ToString(), v.Father.Replace(" ", "&nbsp;"));
                 string mother = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(v.MotherId), GetIDMinorPart(v.MotherId), v.MotherId.ToString(), v.Mother.Replace(" ", "&nbsp;"));
@@ -1901,7 +1902,7 @@ namespace ZalsaVel.Genealogy
             // Children are sorted by birth year before grouping. GroupBy keeps that order inside
             // each group, so First is the earliest-born child and Last the latest. Fathers with a
             // single dated child drop out because First and Last are then the same person.
-            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(c => c.FatherId > 0 && !c.DateOfBirth.IsEmpty()).OrderBy(c => c.DateOfBirth.Year).GroupBy(c => c.FatherId).Where(g => g.Last().Id != g.First().Id).OrderByDescending(g => g.Last().DateOfBirth.Year - g.First().DateOfBirth.Year).Select(g => new { FatherId = g.Key, Father = g.First().Father.ToFirstNameSurnameYOBAndYODHtml(), OldestId = g.First().Id, Oldest = g.First().ToFirstNameSurnameYOB(), YoungestId = g.Last().Id, Youngest = g.Last().ToFirstNameSurnameYOB(), Years = g.Last().DateOfBirth.Year - g.First().DateOfBirth.Year }).Take(25))
+            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(c => c.Father != null && !c.DateOfBirth.IsEmpty()).OrderBy(c => c.DateOfBirth.Year).GroupBy(c => c.FatherId).Where(g => g.Last().Id != g.First().Id).OrderByDescending(g => g.Last().DateOfBirth.Year - g.First().DateOfBirth.Year).Select(g => new { FatherId = g.Key, Father = g.First().Father.ToFirstNameSurnameYOBAndYODHtml(), OldestId = g.First().Id, Oldest = g.First().ToFirstNameSurnameYOB(), YoungestId = g.Last().Id, Youngest = g.Last().ToFirstNameSurnameYOB(), Years = g.Last().DateOfBirth.Year - g.First().DateOfBirth.Year }).Take(25))
             {
                 string father = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(v.FatherId), GetIDMinorPart(v.FatherId), v.FatherId.ToString(), v.Father.Replace(" ", "&nbsp;"));
                 string older = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(v.OldestId), GetIDMinorPart(v.OldestId), v.OldestId.ToString(), v.Oldest.Replace(" ", "&nbsp;"));
@@ -1923,7 +1924,7 @@ namespace ZalsaVel.Genealogy
             StringBuilder moayc = new StringBuilder();
             // This uses the same First/Last ordering rule as the father table, with children
             // grouped by mother.
-            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(c => c.MotherId > 0 && !c.DateOfBirth.IsEmpty()).OrderBy(c => c.DateOfBirth.Year).GroupBy(c => c.MotherId).Where(g => g.Last().Id != g.First().Id).OrderByDescending(g => g.Last().DateOfBirth.Year - g.First().DateOfBirth.Year).Select(g => new { MotherId = g.Key, Mother = g.First().Mother.ToFirstNameSurnameYOBAndYODHtml(), OldestId = g.First().Id, Oldest = g.First().ToFirstNameSurnameYOB(), YoungestId = g.Last().Id, Youngest = g.Last().ToFirstNameSurnameYOB(), Years = g.Last().DateOfBirth.Year - g.First().DateOfBirth.Year }).Take(25))
+            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(c => c.Mother != null && !c.DateOfBirth.IsEmpty()).OrderBy(c => c.DateOfBirth.Year).GroupBy(c => c.MotherId).Where(g => g.Last().Id != g.First().Id).OrderByDescending(g => g.Last().DateOfBirth.Year - g.First().DateOfBirth.Year).Select(g => new { MotherId = g.Key, Mother = g.First().Mother.ToFirstNameSurnameYOBAndYODHtml(), OldestId = g.First().Id, Oldest = g.First().ToFirstNameSurnameYOB(), YoungestId = g.Last().Id, Youngest = g.Last().ToFirstNameSurnameYOB(), Years = g.Last().DateOfBirth.Year - g.First().DateOfBirth.Year }).Take(25))
             {
                 string mother = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(v.MotherId), GetIDMinorPart(v.MotherId), v.MotherId.ToString(), v.Mother.Replace(" ", "&nbsp;"));
                 string older = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(v.OldestId), GetIDMinorPart(v.OldestId), v.OldestId.ToString(), v.Oldest.Replace(" ", "&nbsp;"));
@@ -1946,7 +1947,7 @@ namespace ZalsaVel.Genealogy
             // Children are sorted by the father's age at birth, largest first, before grouping.
             // GroupBy then yields each father once, in order of his first (largest) entry. First
             // is therefore his oldest-age child, and the groups come out already ranked.
-            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(c => c.FatherId > 0 && !c.DateOfBirth.IsEmpty() && !c.Father.DateOfBirth.IsEmpty()).OrderByDescending(c => c.DateOfBirth.Year - c.Father.DateOfBirth.Year).GroupBy(c => c.FatherId).Select(g => new { FatherId = g.Key, Father = g.First().Father.ToFirstNameSurnameYOBAndYODHtml(), ChildId = g.First().Id, Child = g.First().ToFirstNameSurnameYOB(), Years = g.First().DateOfBirth.Year - g.First().Father.DateOfBirth.Year }).Take(25))
+            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(c => c.Father != null && !c.DateOfBirth.IsEmpty() && !c.Father.DateOfBirth.IsEmpty()).OrderByDescending(c => c.DateOfBirth.Year - c.Father.DateOfBirth.Year).GroupBy(c => c.FatherId).Select(g => new { FatherId = g.Key, Father = g.First().Father.ToFirstNameSurnameYOBAndYODHtml(), ChildId = g.First().Id, Child = g.First().ToFirstNameSurnameYOB(), Years = g.First().DateOfBirth.Year - g.First().Father.DateOfBirth.Year }).Take(25))
             {
                 string father = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(v.FatherId), GetIDMinorPart(v.FatherId), v.FatherId.ToString(), v.Father.Replace(" ", "&nbsp;"));
                 string child = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(v.ChildId), GetIDMinorPart(v.ChildId), v.ChildId.ToString(), v.Child.Replace(" ", "&nbsp;"));
@@ -1966,7 +1967,7 @@ namespace ZalsaVel.Genealogy
             StringBuilder om = new StringBuilder();
             // This uses the same ranking as the oldest-father table, with the age measured from
             // the mother's birth year.
-            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(c => c.MotherId > 0 && !c.DateOfBirth.IsEmpty() && !c.Mother.DateOfBirth.IsEmpty()).OrderByDescending(c => c.DateOfBirth.Year - c.Mother.DateOfBirth.Year).GroupBy(c => c.MotherId).Select(g => new { MotherId = g.Key, Mother = g.First().Mother.ToFirstNameSurnameYOBAndYODHtml(), ChildId = g.First().Id, Child = g.First().ToFirstNameSurnameYOB(), Years = g.First().DateOfBirth.Year - g.First().Mother.DateOfBirth.Year }).Take(25))
+            foreach (var v in Globals.GFDBDatabase.DataContainer.Persons.Where(c => c.Mother != null && !c.DateOfBirth.IsEmpty() && !c.Mother.DateOfBirth.IsEmpty()).OrderByDescending(c => c.DateOfBirth.Year - c.Mother.DateOfBirth.Year).GroupBy(c => c.MotherId).Select(g => new { MotherId = g.Key, Mother = g.First().Mother.ToFirstNameSurnameYOBAndYODHtml(), ChildId = g.First().Id, Child = g.First().ToFirstNameSurnameYOB(), Years = g.First().DateOfBirth.Year - g.First().Mother.DateOfBirth.Year }).Take(25))
             {
                 string mother = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(v.MotherId), GetIDMinorPart(v.MotherId), v.MotherId.ToString(), v.Mother.Replace(" ", "&nbsp;"));
                 string child = string.Format("<a href=\"persone/{0}/{1}/{2}p.htm\">{3}</a>", GetIDMajorPart(v.ChildId), GetIDMinorPart(v.ChildId), v.ChildId.ToString(), v.Child.Replace(" ", "&nbsp;"));

@@ -138,7 +138,12 @@ namespace ZalsaVel.Genealogy
         public int CompareTo(object obj)
         {
             GenDate otherDate = (GenDate)obj;
-            return this.ToString().CompareTo(otherDate.ToString());
+            int result = year.CompareTo(otherDate.year);
+            if (result == 0)
+                result = month.CompareTo(otherDate.month);
+            if (result == 0)
+                result = day.CompareTo(otherDate.day);
+            return result;
         }
 
         /// <summary>

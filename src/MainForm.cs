@@ -16,6 +16,10 @@ namespace ZalsaVel.Genealogy
         /// time means the first message is shown only after about a second.
         /// </summary>
         DateTime lastProgressUpdate = DateTime.Now;
+        /// <summary>
+        /// Set while an export runs; Start stays disabled meanwhile, even if a path is edited.
+        /// </summary>
+        bool exporting = false;
 
         public MainForm()
         {
@@ -78,7 +82,7 @@ namespace ZalsaVel.Genealogy
             {
                 options = true;
             }
-            cmdStart.Enabled = options;
+            cmdStart.Enabled = options && !exporting;
         }
 
         /// <summary>
@@ -92,6 +96,8 @@ namespace ZalsaVel.Genealogy
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
+                exporting = true;
+                CheckStartEnable();
                 // Paths are saved before the database is opened, so they persist even if loading
                 // fails.
                 Settings.Default.DataBaseFilePath = txtGFDBFile.Text;
@@ -162,6 +168,8 @@ namespace ZalsaVel.Genealogy
             }
             // Reached on success and on error, since the catch does not rethrow.
             Cursor.Current = Cursors.Default;
+            exporting = false;
+            CheckStartEnable();
         }
 
         /// <summary>
@@ -173,8 +181,8 @@ namespace ZalsaVel.Genealogy
             if (lastProgressUpdate.AddSeconds(1) < DateTime.Now)
             {
                 lblProgress.Text = message;
-                // Lets the label repaint during the long synchronous export; a click on Start is
-                // also processed here and would start a second export inside this one.
+                // Lets the label repaint during the long synchronous export; Start is disabled
+                // meanwhile, so a click on it cannot start a second export inside this one.
                 Application.DoEvents();
                 // Set again because message processing in DoEvents can reset the cursor.
                 Cursor.Current = Cursors.WaitCursor;

@@ -55,7 +55,7 @@ namespace ZalsaVel.Genealogy
                     RaiseLazyLoadMarriageParthers(this.Id);
                 return husband;
             }
-            set { husband = value; HusbandId = husband.Id; }
+            set { husband = value; HusbandId = husband == null ? 0 : husband.Id; }
         }
 
         [XmlAttribute("wid")]
@@ -71,7 +71,7 @@ namespace ZalsaVel.Genealogy
                     RaiseLazyLoadMarriageParthers(this.Id);
                 return wife;
             }
-            set { wife = value; WifeId = wife.Id; }
+            set { wife = value; WifeId = wife == null ? 0 : wife.Id; }
         }
 
         /// <summary>
@@ -89,9 +89,9 @@ namespace ZalsaVel.Genealogy
         public string PartnerName(int otherId)
         {
             if (otherId == HusbandId)
-                return Wife.ToString();
+                return Wife == null ? "" : Wife.ToString();
             else
-                return Husband.ToString();
+                return Husband == null ? "" : Husband.ToString();
         }
 
         public Person Partner(int otherId)

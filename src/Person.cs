@@ -222,7 +222,10 @@ namespace ZalsaVel.Genealogy
                     FatherId = father.Id;
                 }
                 else
+                {
+                    father = null;
                     FatherId = 0;
+                }
             }
         }
 
@@ -245,7 +248,10 @@ namespace ZalsaVel.Genealogy
                     MotherId = mother.Id;
                 }
                 else
+                {
+                    mother = null;
                     MotherId = 0;
+                }
             }
         }
 

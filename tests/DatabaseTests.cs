@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 using ZalsaVel.Genealogy.DataAccess;
+using ZalsaVel.Genealogy.Utility;
 using ZalsaVel.Text;
 
 namespace ZalsaVel.Genealogy.Tests
@@ -46,6 +47,33 @@ namespace ZalsaVel.Genealogy.Tests
             Assert.Same(db.GetPersonById(2), pieter.Mother);
             Assert.Same(pieter, divorced.Husband);
             Assert.Same(db.GetPersonById(4), divorced.Wife);
+        }
+
+        [Fact]
+        public void RemovedParentsAndDeletedFathersAreNoLongerReturned()
+        {
+            GFDBDatabase db = Family.Load();
+            Person pieter = db.GetPersonById(3);
+            Assert.NotNull(pieter.Father);
+            Assert.NotNull(pieter.Mother);
+
+            pieter.Father = null;
+            pieter.Mother = null;
+            Assert.Null(pieter.Father);
+            Assert.Null(pieter.Mother);
+
+            // Klaas still names Jan as his father after Jan is deleted.
+            db.DeletePerson(db.GetPersonById(1));
+            Assert.Equal(new[] { 3 }, db.GetAllFathers().Select(f => f.Id));
+        }
+
+        [Fact]
+        public void PhraseWithoutTextForTheLanguageGivesEmptyText()
+        {
+            LanguageHandler.PhraseSource = "<ArrayOfPhrase><phrase id=\"AppName\"><phraseEntry lang=\"af\">Naam</phraseEntry></phrase></ArrayOfPhrase>";
+            LanguageHandler.LoadPhrases();
+
+            Assert.Equal("", LanguageHandler.GetLanguagePhrase("AppName"));
         }
 
         [Fact]

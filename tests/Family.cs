@@ -39,6 +39,23 @@ namespace ZalsaVel.Genealogy.Tests
   <m id=""11"" hid=""3"" wid=""5"" mno=""2"" dom=""1912"" pom=""Wellington"" />
 </gfdb>";
 
+        /// <summary>
+        /// Relatives that are unknown (id 0) or were deleted (an id that names no person): Jan's
+        /// parents, Piet's mother, Anna's father, Jan's first wife and Sarie's second husband.
+        /// Koos comes first, so his chart meets Piet's missing mother before anything else does.
+        /// </summary>
+        internal const string MissingRelativesXml = @"<gfdb>
+  <p id=""4"" fn=""Koos"" sn=""Smit"" g=""M"" fid=""3"" mid=""2"" dob=""1905"" />
+  <p id=""1"" fn=""Jan"" sn=""Smit"" g=""M"" fid=""50"" mid=""51"" dob=""1850"" />
+  <p id=""2"" fn=""Sarie"" sn=""Smit"" g=""F"" dob=""1852"" />
+  <p id=""3"" fn=""Piet"" sn=""Smit"" g=""M"" fid=""1"" mid=""52"" dob=""1880"" />
+  <p id=""5"" fn=""Anna"" sn=""Smit"" g=""F"" fid=""53"" mid=""52"" dob=""1882"" />
+  <p id=""6"" fn=""Bettie"" sn=""Smit"" g=""F"" fid=""53"" mid=""2"" dob=""1890"" />
+  <m id=""1"" hid=""1"" wid=""0"" mno=""1"" dom=""1875"" />
+  <m id=""2"" hid=""77"" wid=""2"" mno=""2"" dom=""1880"" />
+  <m id=""3"" hid=""1"" wid=""52"" mno=""2"" dom=""1878"" />
+</gfdb>";
+
         internal static string WriteFile(string xml)
         {
             string path = Path.Combine(NewFolder(), "familie.gfdb");
@@ -46,9 +63,9 @@ namespace ZalsaVel.Genealogy.Tests
             return path;
         }
 
-        internal static GFDBDatabase Load()
+        internal static GFDBDatabase Load(string xml = Xml)
         {
-            string path = WriteFile(Xml);
+            string path = WriteFile(xml);
             Settings.Default.DataBaseFilePath = path;
             Globals.GFDBDatabase = new GFDBDatabase(path);
             Globals.LoadDatabase();

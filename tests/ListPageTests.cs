@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using Xunit;
+using ZalsaVel.Genealogy.DataAccess;
 
 namespace ZalsaVel.Genealogy.Tests
 {
@@ -103,6 +104,23 @@ namespace ZalsaVel.Genealogy.Tests
             Assert.DoesNotContain("Pieter", women);
             Family.AssertRowsFull(women, 2);
             Assert.Contains("<A href=\"../persone/4/0/4p.htm\">Anna Steyn</A>", Family.Page(root, "vrouename", "a.htm"));
+        }
+
+        [Fact]
+        public void NamesakesAndChildrenAreListedInCalendarOrder()
+        {
+            GFDBDatabase db = Family.Load(@"<gfdb>
+  <p id=""1"" fn=""Jan"" sn=""Smit"" g=""M"" />
+  <p id=""2"" fn=""Piet"" sn=""Smit"" g=""M"" fid=""1"" dob=""1880-10-1"" />
+  <p id=""3"" fn=""Piet"" sn=""Smit"" g=""M"" fid=""1"" dob=""1880-9-1"" />
+</gfdb>");
+            generator.CreateSurnameFiles(db.DataContainer.Persons);
+            generator.CreatePersonFile(db.GetPersonById(1));
+
+            string s = Family.Page(root, "vanne", "s.htm");
+            Assert.InRange(s.IndexOf("/3/0/3p.htm"), 0, s.IndexOf("/2/0/2p.htm"));
+            string jan = Family.Page(root, "persone", "1", "0", "1p.htm");
+            Assert.InRange(jan.IndexOf("/3/0/3p.htm"), 0, jan.IndexOf("/2/0/2p.htm"));
         }
     }
 }

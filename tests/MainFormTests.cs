@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -51,8 +53,17 @@ namespace ZalsaVel.Genealogy.Tests
                 Find<TextBox>(form, "txtGFDBFile").Text = file;
                 Find<TextBox>(form, "txtCDPath").Text = folder;
                 Find<ComboBox>(form, "cboExportType").SelectedItem = "Alles";
-                Find<Button>(form, "cmdStart").PerformClick();
-                Assert.Equal("Done", Find<Label>(form, "lblProgress").Text);
+                Button cmdStart = Find<Button>(form, "cmdStart");
+                Label lblProgress = Find<Label>(form, "lblProgress");
+                List<bool> beginEnabledWhileRunning = new List<bool>();
+                lblProgress.TextChanged += (s, e) => { if (lblProgress.Text != "Done") beginEnabledWhileRunning.Add(cmdStart.Enabled); };
+                // Progress is first shown a second after the window is made.
+                Thread.Sleep(1100);
+                cmdStart.PerformClick();
+                Assert.Equal("Done", lblProgress.Text);
+                Assert.NotEmpty(beginEnabledWhileRunning);
+                Assert.DoesNotContain(true, beginEnabledWhileRunning);
+                Assert.True(cmdStart.Enabled);
             }
 
             Assert.Equal(9, Directory.GetFiles(Path.Combine(folder, "persone"), "*p.htm", SearchOption.AllDirectories).Length);

@@ -4,11 +4,11 @@ namespace ZalsaVel.Genealogy.Tests
 {
     public class PersonPageTests
     {
-        private static string ExportPersons()
+        private static string ExportPersons(string xml = Family.Xml)
         {
             string root = Family.NewFolder();
             CDGenerator generator = new CDGenerator(root);
-            foreach (Person p in Family.Load().DataContainer.Persons)
+            foreach (Person p in Family.Load(xml).DataContainer.Persons)
                 generator.CreatePersonFile(p);
             return root;
         }
@@ -51,6 +51,28 @@ namespace ZalsaVel.Genealogy.Tests
             Assert.Contains("<TR><TD>&nbsp;</TD><TD>&nbsp;</TD></TR>", progenitor);
             Assert.Contains("<A href=\"../../9/0/9p.htm\">Klaas Botha</A></TD><TD>Manlik</TD><TD>1884&nbsp;</TD><TD>Onbekend</TD>", progenitor);
             Assert.Contains("<H3 style=\"display:none\">Foto's</H3>", progenitor);
+        }
+
+        [Fact]
+        public void UnknownAndDeletedRelativesAreLeftEmpty()
+        {
+            string root = ExportPersons(Family.MissingRelativesXml);
+
+            // Koos's chart stops where a grandparent is missing.
+            string koos = Family.Page(root, "persone", "4", "0", "4p.htm");
+            Assert.Contains("<DIV style=\"display:\"><A href=\"../../1/0/1p.htm\">Jan Smit</A></DIV>", koos);
+            Assert.Contains("<DIV style=\"display:none;\"><A href=\"../../{vmIDMajor}", koos);
+            Assert.Contains("<DIV style=\"display:none;\"><A href=\"../../{vvvIDMajor}", koos);
+
+            // A marriage with no wife, or with a deleted one, gets an empty name and no note.
+            string jan = Family.Page(root, "persone", "1", "0", "1p.htm");
+            Assert.Contains("<TD>1</TD><TD><A href=\"../../0/0/0p.htm\"></A></TD><TD>1875&nbsp;</TD><TD>&nbsp;</TD><TD>&nbsp;</TD>", jan);
+            Assert.Contains("<A href=\"../../5/2/52p.htm\"></A></TD><TD>1878&nbsp;</TD><TD>&nbsp;</TD><TD>&nbsp;</TD>", jan);
+
+            // Bettie's deleted father is an unknown other parent on her mother's page.
+            string sarie = Family.Page(root, "persone", "2", "0", "2p.htm");
+            Assert.Contains("<A href=\"../../7/7/77p.htm\"></A></TD><TD>1880&nbsp;</TD>", sarie);
+            Assert.Contains("<A href=\"../../6/0/6p.htm\">Bettie Smit</A></TD><TD>Vroulik</TD><TD>1890&nbsp;</TD><TD>Onbekend</TD>", sarie);
         }
     }
 }

@@ -40,5 +40,25 @@ namespace ZalsaVel.Genealogy.Tests
             foreach (string page in new[] { db, top25, ages, Family.Page(root, "dbstatistics.htm"), Family.Page(root, "top25statistics.htm"), Family.Page(root, "ouderdomverskilstatistieke.htm") })
                 Assert.DoesNotMatch(new Regex(@"\{\w+\}"), page);
         }
+
+        [Fact]
+        public void UnknownAndDeletedRelativesAreLeftOutOfTheRankings()
+        {
+            string root = Family.NewFolder();
+            CDGenerator generator = new CDGenerator(root);
+            // Each page from a fresh load, as a finished lookup clears an id that names no person.
+            generator.CreateAgeDiffStats(Family.Load(Family.MissingRelativesXml));
+            generator.CreateTop25Stats(Family.Load(Family.MissingRelativesXml));
+
+            string ages = Family.Page(root, "agedifferenceStatistics.htm");
+            Assert.Contains("<CAPTION><B>Husband and wife</B></CAPTION><TR><TH>Husband</TH><TH>Wife</TH><TH>Years</TH></TR></TABLE>", ages);
+            Assert.Contains("<CAPTION><B>Oldest and youngest child by father</B></CAPTION><TR><TH>Father</TH><TH>Oldest</TH><TH>Youngest</TH><TH>Years</TH></TR></TABLE>", ages);
+            Assert.Contains("<CAPTION><B>Oldest mother</B></CAPTION><TR><TH>Mother</TH><TH>Child</TH><TH>Years</TH></TR><tr><td><a href=\"persone/2/0/2p.htm\">Sarie&nbsp;Smit&nbsp;(*1852)</a></td><td><a href=\"persone/4/0/4p.htm\">Koos&nbsp;Smit&nbsp;(1905)</a></td><td>53</td></tr></TABLE>", ages);
+
+            string top25 = Family.Page(root, "top25statistics.htm");
+            Assert.Contains("<TH>Children</TH></TR><tr><td><a href=\"persone/3/0/3p.htm\">Piet&nbsp;Smit&nbsp;(*1880)</a></td><td>1</td><td>0</td><td>1</td></tr><tr><td><a href=\"persone/1/0/1p.htm\">Jan&nbsp;Smit&nbsp;(*1850)</a></td><td>1</td><td>0</td><td>1</td></tr></TABLE>", top25);
+            Assert.Contains("<TH>Marriages</TH></TR><tr><td><a href=\"persone/1/0/1p.htm\">Jan&nbsp;Smit&nbsp;(*1850)</a></td><td>2</td></tr></TABLE>", top25);
+            Assert.Contains("<TH>Marriages</TH></TR><tr><td><a href=\"persone/2/0/2p.htm\">Sarie&nbsp;Smit&nbsp;(*1852)</a></td><td>1</td></tr></TABLE>", top25);
+        }
     }
 }

@@ -564,6 +564,7 @@ namespace ZalsaVel.Genealogy.DataAccess
             foreach (Note n in p.Notes) {
                 wrt.WriteStartElement("n");
                 wrt.WriteAttributeString("t", n.Type.ToString());
+                wrt.WriteAttributeString("ts", n.TS);
                 wrt.WriteString(n.Text);
                 wrt.WriteEndElement();
             }
@@ -603,6 +604,7 @@ namespace ZalsaVel.Genealogy.DataAccess
                 if (m.PlaceOfDivorce.Length > 0) {
                     wrt.WriteAttributeString("podi", m.PlaceOfDivorce);                
                 }
+                wrt.WriteAttributeString("ts", m.TS);
             //end marriage
                 wrt.WriteEndElement();
         }
@@ -721,15 +723,15 @@ namespace ZalsaVel.Genealogy.DataAccess
         }
         /// <summary>
         /// A father's children are matched by FatherId and a mother's by MotherId. They are ordered
-        /// by child number, then by the date text.
+        /// by child number, then by date of birth.
         /// </summary>
         public List<Person> GetChildren(Person p) {
             List<Person> retVal = new List<Person>();
             if(p!=null){
                 if (p.IsMale) {
-                    retVal.AddRange(DataContainer.Persons.Where(c=>(c.FatherId==p.Id)).OrderBy(c=>c.ChildNo).ThenBy(c=>c.DateOfBirthStr).ToArray());
+                    retVal.AddRange(DataContainer.Persons.Where(c=>(c.FatherId==p.Id)).OrderBy(c=>c.ChildNo).ThenBy(c=>c.DateOfBirth).ToArray());
                 } else {
-                    retVal.AddRange(DataContainer.Persons.Where(c => (c.MotherId == p.Id)).OrderBy(c => c.ChildNo).ThenBy(c => c.DateOfBirthStr).ToArray());
+                    retVal.AddRange(DataContainer.Persons.Where(c => (c.MotherId == p.Id)).OrderBy(c => c.ChildNo).ThenBy(c => c.DateOfBirth).ToArray());
                 }
             }
             return retVal;
@@ -756,9 +758,9 @@ namespace ZalsaVel.Genealogy.DataAccess
 
         public List<Person> GetAllFathers()
         {
-            // Father is resolved lazily. A FatherId that has no matching person yields null, and
-            // p.Id on that null throws.
-            return Globals.GFDBDatabase.DataContainer.Persons.Where(p => (p.FatherId > 0)).Select(p => p.Father).GroupBy(p=>p.Id).Select(g=>g.First()).ToList();
+            // Father is resolved lazily. A FatherId that has no matching person yields null, which
+            // is left out.
+            return Globals.GFDBDatabase.DataContainer.Persons.Where(p => (p.FatherId > 0)).Select(p => p.Father).Where(p => p != null).GroupBy(p=>p.Id).Select(g=>g.First()).ToList();
         }
         public List<Person> GetAllProgenitors()
         {

@@ -78,7 +78,8 @@ namespace ZalsaVel.Genealogy.Utility
             Phrase phrase = phraseList.Where(p => p.LanguagePhraseID == languagePhraseID).FirstOrDefault();
             if (phrase != null)
             {
-                // Falls back to DefaultValue when no entry exists for the current language.
+                // Falls back to DefaultValue, or to empty text without one, when no entry exists
+                // for the current language.
                 PhraseEntry pe = phrase.Phrases.Where(pe1 => pe1.LangId == languageID).FirstOrDefault();
                 string ret = "";
                 if (pe != null)
@@ -92,7 +93,7 @@ namespace ZalsaVel.Genealogy.Utility
 
                 // Strips surrounding CR, LF and spaces, then turns the literal four characters
                 // \r\n into a real line break, e.g. "a\\r\\nb " becomes "a", newline, "b".
-                return ret.Trim(new Char[] { '\r', '\n', ' ' }).Replace(@"\r\n", "\r\n");
+                return (ret ?? "").Trim(new Char[] { '\r', '\n', ' ' }).Replace(@"\r\n", "\r\n");
             }
             // An unknown ID throws rather than returning empty text, so a missing phrase shows up
             // at once.

@@ -392,7 +392,7 @@ namespace ZalsaVel.Text
 
             document.AppendLine("<html>")
                 .AppendLine("<head>")
-                .AppendLine("<meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\">")
+                .AppendLine("<meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\" />")
                 .AppendLine("<title>" + EscapeText(DocumentTitle) + "</title>");
 
             foreach (string formatRow in externalStyleSheets)
