@@ -1182,8 +1182,7 @@ namespace ZalsaVel.Genealogy
         {
             foreach (var item in people.Where(p => p.DateOfBirth.HasValue).GroupBy(p => p.DateOfBirth.Year).OrderBy(j => j.Key).Select(j => j.Key))
             {
-                int year = item;
-                CreateBirthYearFiles(year, people);
+                CreateBirthYearFiles(item, people);
             }
         }
 

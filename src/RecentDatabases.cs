@@ -25,15 +25,12 @@ namespace ZalsaVel.Genealogy
 
     public static RecentDatabases Create()
     {
-      RecentDatabases result = new RecentDatabases();
-      return result; 
+      return new RecentDatabases();
     }
 
     public static RecentDatabases Load(string fileName)
     {
-      RecentDatabases result;
-      result = SerializationUtils.DeserializeXMLFile<RecentDatabases>(fileName);
-      return result;
+      return SerializationUtils.DeserializeXMLFile<RecentDatabases>(fileName);
     }
 
     public void Save(string fileName)
